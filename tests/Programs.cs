@@ -16,7 +16,21 @@ namespace Tests
 
         public static string Run(TestFolder test, string program, string arguments, string workingFolder = null, params string[] settings)
         {
-            ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + program + "\" " + arguments)
+            return Start(test, "mono", "\"" + program + "\" " + arguments, workingFolder, settings);
+        }
+
+        /// <summary>
+        /// Evaluates a C# statement in a fresh process (Mono's csharp) with the program loaded,
+        /// for an entry point other than Main.
+        /// </summary>
+        public static string CSharp(TestFolder test, string program, string statement, string workingFolder = null)
+        {
+            return Start(test, "csharp", "\"-r:" + program + "\" -e \"" + statement + "\"", workingFolder, new string[0]);
+        }
+
+        private static string Start(TestFolder test, string fileName, string arguments, string workingFolder, string[] settings)
+        {
+            ProcessStartInfo start = new ProcessStartInfo(fileName, arguments)
             {
                 UseShellExecute = false,
                 RedirectStandardOutput = true,
