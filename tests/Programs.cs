@@ -28,7 +28,7 @@ namespace Tests
             return Start(test, "csharp", "\"-r:" + program + "\" -e \"" + statement + "\"", workingFolder, new string[0]);
         }
 
-        private static string Start(TestFolder test, string fileName, string arguments, string workingFolder, string[] settings)
+        public static string Start(TestFolder test, string fileName, string arguments, string workingFolder, string[] settings)
         {
             ProcessStartInfo start = new ProcessStartInfo(fileName, arguments)
             {
@@ -42,6 +42,8 @@ namespace Tests
             start.EnvironmentVariables["STUB_TOUCHPAD_STATE"] = test["touchpad.state"];
             start.EnvironmentVariables["STUB_TOOL_LOG"] = test["tools.log"];
             start.EnvironmentVariables["STUB_WMI_DATA"] = test["wmi.xml"];
+            start.EnvironmentVariables["STUB_EVENT_DIR"] = test["events"];
+            start.EnvironmentVariables["STUB_SENSOR_DATA"] = test["sensors.xml"];
             for (int i = 0; i + 1 < settings.Length; i += 2)
                 start.EnvironmentVariables[settings[i]] = settings[i + 1];
             using (Process process = Process.Start(start))
