@@ -1,33 +1,26 @@
-using System;
 using System.IO;
 using ConfigLib;
 using Xunit;
 
 namespace Tests
 {
-    public class ConfigTests : IDisposable
+    public class ConfigTests : TestFolder
     {
-        private readonly TestFolder _test = new TestFolder();
         private readonly string _folder;
         private readonly string _settingPath;
 
         public ConfigTests()
         {
-            _folder = _test["appdata"];
+            _folder = this["appdata"];
             Config config = new Config();
             config.LoadFromFile(_folder);
             _settingPath = config._settingPath;
         }
 
-        public void Dispose()
-        {
-            _test.Dispose();
-        }
-
         private Config LoadWith(string settingXml)
         {
             Config config = new Config();
-            File.WriteAllText(TestFolder.LinkBackslashPath(_settingPath), settingXml);
+            File.WriteAllText(LinkBackslashPath(_settingPath), settingXml);
             config.LoadFromFile(_folder);
             return config;
         }
@@ -38,7 +31,7 @@ namespace Tests
             Config config = new Config();
             config.LoadFromFile(_folder);
             config.ShowToast = false;
-            TestFolder.LinkBackslashPath(_settingPath);
+            LinkBackslashPath(_settingPath);
             config.SaveToFile();
 
             Config again = new Config();
