@@ -14,27 +14,27 @@ namespace Tests
     {
         public static readonly string Out = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "out"));
 
-        public static string Run(TestFolder test, string program, string arguments, string workingFolder = null, params string[] settings)
+        public static string Run(TestFolder test, string program, string arguments)
         {
-            return Start(test, "mono", "\"" + program + "\" " + arguments, workingFolder, settings);
+            return Start(test, "mono", "\"" + program + "\" " + arguments);
         }
 
         /// <summary>
         /// Evaluates a C# statement in a fresh process (Mono's csharp) with the program loaded,
         /// for an entry point other than Main.
         /// </summary>
-        public static string CSharp(TestFolder test, string program, string statement, string workingFolder = null)
+        public static string CSharp(TestFolder test, string program, string statement)
         {
-            return Start(test, "csharp", "\"-r:" + program + "\" -e \"" + statement + "\"", workingFolder, new string[0]);
+            return Start(test, "csharp", "\"-r:" + program + "\" -e \"" + statement + "\"");
         }
 
-        public static string Start(TestFolder test, string fileName, string arguments, string workingFolder, string[] settings)
+        public static string Start(TestFolder test, string fileName, string arguments)
         {
             ProcessStartInfo start = new ProcessStartInfo(fileName, arguments)
             {
                 UseShellExecute = false,
                 RedirectStandardOutput = true,
-                WorkingDirectory = workingFolder ?? test.Root,
+                WorkingDirectory = test.Root,
             };
             start.EnvironmentVariables["MONO_REGISTRY_PATH"] = test["registry"];
             start.EnvironmentVariables["XDG_CONFIG_HOME"] = test["config"];
@@ -44,8 +44,6 @@ namespace Tests
             start.EnvironmentVariables["STUB_WMI_DATA"] = test["wmi.xml"];
             start.EnvironmentVariables["STUB_EVENT_DIR"] = test["events"];
             start.EnvironmentVariables["STUB_SENSOR_DATA"] = test["sensors.xml"];
-            for (int i = 0; i + 1 < settings.Length; i += 2)
-                start.EnvironmentVariables[settings[i]] = settings[i + 1];
             using (Process process = Process.Start(start))
             {
                 string output = process.StandardOutput.ReadToEnd();

@@ -35,7 +35,7 @@ namespace Tests
 
         private void StartService()
         {
-            Programs.Start(this, "mono-service", "-l:" + this["service.lock"] + " -d:" + this["app"] + " " + this["app/TransformService.exe"], null, new string[0]);
+            Programs.Start(this, "mono-service", "-l:" + this["service.lock"] + " -d:" + this["app"] + " " + this["app/TransformService.exe"]);
         }
 
         private void StopService()

@@ -91,14 +91,16 @@ namespace TransformService
         {
             try
             {
-                Process process = new Process();
-                process.StartInfo.FileName = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, fileName);
-                process.StartInfo.Arguments = argument;
-                process.StartInfo.UseShellExecute = false;
-                process.StartInfo.CreateNoWindow = true;
-                process.Start();
-                if (wait)
-                    process.WaitForExit();
+                using (Process process = new Process())
+                {
+                    process.StartInfo.FileName = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, fileName);
+                    process.StartInfo.Arguments = argument;
+                    process.StartInfo.UseShellExecute = false;
+                    process.StartInfo.CreateNoWindow = true;
+                    process.Start();
+                    if (wait)
+                        process.WaitForExit();
+                }
             }
             catch (Exception)
             {
