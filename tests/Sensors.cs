@@ -39,8 +39,8 @@ namespace Tests
 
         public static void Write(string path, params string[] sensors)
         {
-            File.WriteAllText(path + ".new", "<Sensors>" + string.Join("", sensors) + "</Sensors>");
-            File.Copy(path + ".new", path, true);
+            // A read in the middle of the write is not well-formed, and the service skips that tick.
+            File.WriteAllText(path, "<Sensors>" + string.Join("", sensors) + "</Sensors>");
         }
     }
 }

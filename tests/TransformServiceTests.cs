@@ -20,8 +20,9 @@ namespace Tests
         {
             Directory.CreateDirectory(this["app/WifiPower"]);
             foreach (string file in new[] { "TransformService.exe", "TransformService.exe.config", "ConfigLib.dll", "Windows7.Sensors.dll",
-                "libkernel32.so", "SetTouchPadStatus.exe", "WifiControl.exe", "WmiStandIn.dll", "wifiSetting.xml" })
-                File.Copy(Path.Combine(Programs.Out, file), this["app/" + (file == "wifiSetting.xml" ? "WifiPower/" : "") + file]);
+                "libkernel32.so", "SetTouchPadStatus.exe", "WifiControl.exe", "WmiStandIn.dll" })
+                File.Copy(Path.Combine(Programs.Out, file), this["app/" + file]);
+            File.Copy(Path.Combine(Programs.Out, "wifiSetting.xml"), this["app/WifiPower/wifiSetting.xml"]);
             File.Copy(Path.Combine(Programs.Out, "stubs", "VendorTool.exe"), this["app/WifiPowerTool.exe"]);
             File.Copy(Path.Combine(Programs.Out, "stubs", "VendorTool.exe"), this["app/TransformNotifier.exe"]);
             LinkBackslashPath(this["app\\WifiPowerTool.exe"]);
