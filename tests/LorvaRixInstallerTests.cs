@@ -43,6 +43,22 @@ namespace Tests
         }
 
         [Fact]
+        public void InstallAndUninstallReadInstallUtilToTheEndOfItsOutput()
+        {
+            // The installer's InstallUtil path, relative to its folder here; the script writes
+            // more than a pipe holds and logs its verb only when all of it was read.
+            string installUtil = LinkBackslashPath(this["inst/app/C:\\Windows\\Microsoft.NET\\Framework\\v4.0.30319\\InstallUtil.exe"]).Replace('\\', '/');
+            File.WriteAllText(installUtil, "#!/bin/sh\nhead -c 200000 /dev/zero | timeout 10 cat && echo \"$1 read\" >> \"" + this["installutil.log"] + "\"\n");
+            Programs.Start(this, "chmod", "+x \"" + installUtil + "\"");
+            Directory.CreateDirectory(this["src"]);
+
+            Programs.Run(this, _installUtil, "/SourceDir=" + this["src/"] + " " + this["inst/app/LorvaRix.dll"]);
+            Programs.Run(this, _installUtil, "/u " + this["inst/app/LorvaRix.dll"]);
+
+            Assert.Equal("/i read\n/u read\n", File.ReadAllText(this["installutil.log"]));
+        }
+
+        [Fact]
         public void InstallWithoutSourceDirCopiesNothing()
         {
             Programs.Run(this, _installUtil, this["inst/app/LorvaRix.dll"]);
