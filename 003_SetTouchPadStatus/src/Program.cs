@@ -130,10 +130,10 @@ namespace SetTouchPadStatus
                 // An empty path means the key was not found, so loading is abandoned.
                 if (path.Length != 0)
                 {
-                    // The bitness of the OS, not of the process, picks the subfolder. No separator
-                    // is inserted before ASUS_APP_FOLDER, so InstalledDir must end with one.
-                    // Example: "C:\Tools\" becomes "C:\Tools\AsTPCenter\x64\AsusTPApi.dll".
-                    if (Environment.Is64BitOperatingSystem)
+                    // The bitness of the process, which must load the library, picks the subfolder.
+                    // No separator is inserted before ASUS_APP_FOLDER, so InstalledDir must end
+                    // with one. Example: "C:\Tools\" becomes "C:\Tools\AsTPCenter\x64\AsusTPApi.dll".
+                    if (Environment.Is64BitProcess)
                         path = path + ASUS_APP_FOLDER + X64_PATH + ASUS_TP_DLL_NAME;
                     else
                         path = path + ASUS_APP_FOLDER + X86_PATH + ASUS_TP_DLL_NAME;
@@ -212,11 +212,11 @@ namespace SetTouchPadStatus
                     return false;
                 }
                 // Init runs only after every required export has resolved. If init fails, the
-                // handle remains set, so a repeated LoadAsusTPLibrary call returns true without
-                // retrying init.
+                // library is released, so a repeated LoadAsusTPLibrary call starts a fresh load.
                 if (!pATPDLL_AsusTPHwInit())
                 {
                     Console.WriteLine("TP HW init fail.");
+                    ReleaseAsusTPLibrary();
                     return false;
                 }
 
