@@ -81,6 +81,7 @@ namespace Tests
             Adapter("8086", "19.51.0.1");
 
             string output = Programs.CSharp(this, _program, "print(WifiControl.Program.SetPowerWithCheck(0));");
+            Programs.Run(this, _program, "0");
 
             Assert.Contains("This machine does not support wifi power setting", output);
             Assert.Equal("", ToolLog());

@@ -38,12 +38,12 @@ namespace WifiControl
             string str;
 
             //// check wifi power support or not. if support return TRUE.
-            SupportWifiPowerChange(out str);
+            bool bSupport = SupportWifiPowerChange(out str);
             Console.WriteLine(str);
 
-            // ModelID stays -1 until some entry matches model and vendor, so no tool runs on an
-            // unmatched machine.
-            if (ModelID == -1)
+            // ModelID stays -1 until some entry matches model and vendor, and an entry whose
+            // driver version is too old is not supported, so no tool runs in either case.
+            if (!bSupport || ModelID == -1)
             {
                 // System Error, do nothing
                 if (debug)
@@ -51,8 +51,6 @@ namespace WifiControl
                 return;
             }
 
-            // ModelID can be set by an entry whose driver version is too old, because the support
-            // result returned above is not checked here.
             SetLowPower(nLowpower, Product[ModelID]);
         }
 
@@ -88,7 +86,7 @@ namespace WifiControl
                         if (debug)
                             WriteLog(ex.ToString());
                     }
-
+                    fs.Close();
 
                     // Get the Temp.Project list from Product
                     XmlNodeList rootNodeList = xml.SelectNodes("//Project");
@@ -138,12 +136,17 @@ namespace WifiControl
                             }
                         }
 
-                        // A Project without a LowPowerArg or NormalPowerArg child throws here, and
-                        // the outer catch drops this and all later entries.
-                        String strLow = thisnode.SelectSingleNode("LowPowerArg").InnerText;
+                        // A Project without a LowPowerArg or NormalPowerArg child is skipped; later
+                        // entries are still read.
+                        XmlNode lowNode = thisnode.SelectSingleNode("LowPowerArg");
+                        XmlNode normalNode = thisnode.SelectSingleNode("NormalPowerArg");
+                        if (lowNode == null || normalNode == null)
+                            continue;
+
+                        String strLow = lowNode.InnerText;
                         sit.LowPowerCommand = strLow;
 
-                        String strNormal = thisnode.SelectSingleNode("NormalPowerArg").InnerText;
+                        String strNormal = normalNode.InnerText;
                         sit.NormalPowerCommand = strNormal;
 
                         eachProduct.Add(sit);
@@ -228,8 +231,9 @@ namespace WifiControl
                         WriteLog("This machine does not support wifi power setting");
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                str += ex.Message + "\n";
             }
 
             return str;
@@ -495,8 +499,9 @@ namespace WifiControl
             if (debug)
                 WriteLog(Path.GetDirectoryName(Assembly.GetEntryAssembly().Location) + "\\" + Product.Exefile + " " + argu);
             // Waits at most 10 seconds; a tool still running after that is left running and the
-            // program goes on.
+            // program goes on, releasing the process handle and pipe.
             process.WaitForExit(10000);
+            process.Dispose();
         }
         private static bool SetLowPower(bool setLow, wifiSetting Product)
         {
@@ -545,11 +550,12 @@ namespace WifiControl
             process.StartInfo.FileName = file;
             process.StartInfo.Arguments = arg;
             process.StartInfo.UseShellExecute = false;
-            // Output is redirected but never read, so a tool that writes a lot of output can block
-            // until the 10 second wait ends.
+            // Output is redirected and read in the background, so a tool that writes a lot of
+            // output never blocks on a full pipe.
             process.StartInfo.RedirectStandardOutput = true;
             process.StartInfo.CreateNoWindow = true;
             process.Start();
+            process.BeginOutputReadLine();
 
             return process;
         }
