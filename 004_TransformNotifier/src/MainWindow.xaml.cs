@@ -386,8 +386,7 @@ namespace TransformNotifier
         }
 
         /// <summary>
-        /// Starts the tutorial from the program folder, then closes. If Process.Start throws, the
-        /// catch also skips Close.
+        /// Starts the tutorial from the program folder, then closes, also when Process.Start throws.
         /// </summary>
         void ToastActivated(Windows.UI.Notifications.ToastNotification sender, object e)
         {
@@ -400,16 +399,18 @@ namespace TransformNotifier
                 appString = AppDomain.CurrentDomain.BaseDirectory + appString;
 
                 System.Diagnostics.Process.Start(appString);
-
+            }
+            catch (Exception)
+            {
+                
+            }
+            finally
+            {
                 // Toast events are not raised on the window's thread, and a WPF window may only be
                 // closed from its own thread, hence the Dispatcher.
                 this.Dispatcher.Invoke(new Action(() => {
                     Close();
                 }));
-            }
-            catch (Exception)
-            {
-                
             }
         }
 
