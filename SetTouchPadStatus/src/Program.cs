@@ -113,7 +113,7 @@ namespace SetTouchPadStatus
                         key.Close();
                     }
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                 }
                 return path;
@@ -248,9 +248,9 @@ namespace SetTouchPadStatus
                 return true;
             }
 
-            static void ConsoleWriteLine(string meg)
+            static void ConsoleWriteLine(string message)
             {
-                Console.WriteLine(meg);
+                Console.WriteLine(message);
             }
 
 
@@ -267,7 +267,7 @@ namespace SetTouchPadStatus
             }
 
             /// <summary>
-            /// The requires a loaded library with the high-priority getter resolved. A null
+            /// This requires a loaded library with the high-priority getter resolved. A null
             /// delegate here throws.
             /// </summary>
             public TOUCHPAD_HighPriorityStatus AsusTPHighPriorityStatusRead()
@@ -288,9 +288,9 @@ namespace SetTouchPadStatus
             {
                 int nStatus = 0;
                 if (tpStatus == TOUCHPAD_STATUS.ASUS_TP_STATUS_ON)
-                    nStatus = 1;
+                    nStatus = (int)TOUCHPAD_STATUS.ASUS_TP_STATUS_ON;
                 else if (tpStatus == TOUCHPAD_STATUS.ASUS_TP_STATUS_OFF)
-                    nStatus = 0;
+                    nStatus = (int)TOUCHPAD_STATUS.ASUS_TP_STATUS_OFF;
                 else
                     return false;
 
@@ -311,12 +311,12 @@ namespace SetTouchPadStatus
                 if (nStatus == TOUCHPAD_STATUS.ASUS_TP_STATUS_ON)
                 {
                     nStatus = TOUCHPAD_STATUS.ASUS_TP_STATUS_OFF;
-                    if (!pATPDLL_SetTPStatus(0)) return TOUCHPAD_STATUS.ASUS_TP_ERROR;
+                    if (!pATPDLL_SetTPStatus((int)TOUCHPAD_STATUS.ASUS_TP_STATUS_OFF)) return TOUCHPAD_STATUS.ASUS_TP_ERROR;
                 }
                 else if (nStatus == TOUCHPAD_STATUS.ASUS_TP_STATUS_OFF)
                 {
                     nStatus = TOUCHPAD_STATUS.ASUS_TP_STATUS_ON;
-                    if (!pATPDLL_SetTPStatus(1)) return TOUCHPAD_STATUS.ASUS_TP_ERROR;
+                    if (!pATPDLL_SetTPStatus((int)TOUCHPAD_STATUS.ASUS_TP_STATUS_ON)) return TOUCHPAD_STATUS.ASUS_TP_ERROR;
                 }
 
                 return nStatus;
@@ -326,7 +326,7 @@ namespace SetTouchPadStatus
             {
                 // Stays false for any outcome not matched below, including a failed load or an
                 // exception.
-                bool Rusult = false;
+                bool result = false;
                 try
                 {
                     if (on)
@@ -346,11 +346,11 @@ namespace SetTouchPadStatus
                                 ReleaseAsusTPLibrary();
                                 if (mResult == TOUCHPAD_HighPriorityStatus.ASUS_TP_HighPriorityStatus_ERROR)
                                 {
-                                    Rusult = false;
+                                    result = false;
                                 }
                                 else
                                 {
-                                    Rusult = true;
+                                    result = true;
                                 }
                             }
                             else
@@ -362,11 +362,11 @@ namespace SetTouchPadStatus
                                 ReleaseAsusTPLibrary();
                                 if (mResult == TOUCHPAD_STATUS.ASUS_TP_ERROR)
                                 {
-                                    Rusult = false;
+                                    result = false;
                                 }
                                 else if (mResult == TOUCHPAD_STATUS.ASUS_TP_STATUS_ON)
                                 {
-                                    Rusult = true;
+                                    result = true;
                                 }
                             }
                         }
@@ -388,11 +388,11 @@ namespace SetTouchPadStatus
                                 ReleaseAsusTPLibrary();
                                 if (mResult == TOUCHPAD_HighPriorityStatus.ASUS_TP_HighPriorityStatus_ERROR)
                                 {
-                                    Rusult = false;
+                                    result = false;
                                 }
                                 else if (mResult == TOUCHPAD_HighPriorityStatus.ASUS_TP_HighPriorityStatus_ForceDisable)
                                 {
-                                    Rusult = true;
+                                    result = true;
                                 }
                             }
                             else
@@ -402,11 +402,11 @@ namespace SetTouchPadStatus
                                 ReleaseAsusTPLibrary();
                                 if (mResult == TOUCHPAD_STATUS.ASUS_TP_ERROR)
                                 {
-                                    Rusult = false;
+                                    result = false;
                                 }
                                 else if (mResult == TOUCHPAD_STATUS.ASUS_TP_STATUS_OFF)
                                 {
-                                    Rusult = true;
+                                    result = true;
                                 }
                             }
                         }
@@ -421,7 +421,7 @@ namespace SetTouchPadStatus
                     Console.WriteLine(ex.ToString());
                 }
                 
-                return Rusult;
+                return result;
 
             }
             /// <summary>
@@ -439,12 +439,11 @@ namespace SetTouchPadStatus
                     case TOUCHPAD_STATUS.ASUS_TP_STATUS_ON:
                         nResult = AsusTPStatusRead();
                         Console.WriteLine("status:" + nResult.ToString());
-                        // Writes 1 to turn on. This matches ASUS_TP_STATUS_ON.
                         if (nResult != TOUCHPAD_STATUS.ASUS_TP_STATUS_ON)
                         {
                             Console.WriteLine("Status: Off, trying to turn On...");
                             nResult = TOUCHPAD_STATUS.ASUS_TP_STATUS_ON;
-                            if (!pATPDLL_SetTPStatus(1))
+                            if (!pATPDLL_SetTPStatus((int)TOUCHPAD_STATUS.ASUS_TP_STATUS_ON))
                             {
                                 nResult = TOUCHPAD_STATUS.ASUS_TP_ERROR;
                                 Console.WriteLine("...failed");
@@ -458,12 +457,11 @@ namespace SetTouchPadStatus
                     case TOUCHPAD_STATUS.ASUS_TP_STATUS_OFF:
                         nResult = AsusTPStatusRead();
                         Console.WriteLine("status:" + nResult.ToString());
-                        // Writes 0 to turn off. This matches ASUS_TP_STATUS_OFF.
                         if (nResult != TOUCHPAD_STATUS.ASUS_TP_STATUS_OFF)
                         {
                             Console.WriteLine("Status: On, trying to turn Off...");
                             nResult = TOUCHPAD_STATUS.ASUS_TP_STATUS_OFF;
-                            if (!pATPDLL_SetTPStatus(0))
+                            if (!pATPDLL_SetTPStatus((int)TOUCHPAD_STATUS.ASUS_TP_STATUS_OFF))
                             {
                                 nResult = TOUCHPAD_STATUS.ASUS_TP_ERROR;
                                 Console.WriteLine("...failed");
@@ -499,9 +497,7 @@ namespace SetTouchPadStatus
                         // target on the next line.
                         nResult = AsusTPHighPriorityStatusRead();
                         nResult = TOUCHPAD_HighPriorityStatus.ASUS_TP_HighPriorityStatus_ForceDisable;
-                        // 1 means force disable, the value of
-                        // ASUS_TP_HighPriorityStatus_ForceDisable.
-                        if (!pATPDLL_SetTPStatusHighPriority(1))
+                        if (!pATPDLL_SetTPStatusHighPriority((int)TOUCHPAD_HighPriorityStatus.ASUS_TP_HighPriorityStatus_ForceDisable))
                         {
                             ConsoleWriteLine("pATPDLL_SetTPStatusHighPriority force disable TP result = false ASUS_TP_HighPriorityStatus_ERROR");
                             nResult = TOUCHPAD_HighPriorityStatus.ASUS_TP_HighPriorityStatus_ERROR;
@@ -514,9 +510,7 @@ namespace SetTouchPadStatus
                     case TOUCHPAD_HighPriorityStatus.ASUS_TP_HighPriorityStatus_BySettings:
                         nResult = AsusTPHighPriorityStatusRead();
                         nResult = TOUCHPAD_HighPriorityStatus.ASUS_TP_HighPriorityStatus_BySettings;
-                        // 0 hands control back to the user's setting, the value of
-                        // ASUS_TP_HighPriorityStatus_BySettings.
-                        if (!pATPDLL_SetTPStatusHighPriority(0))
+                        if (!pATPDLL_SetTPStatusHighPriority((int)TOUCHPAD_HighPriorityStatus.ASUS_TP_HighPriorityStatus_BySettings))
                         {
                             ConsoleWriteLine("pATPDLL_SetTPStatusHighPriority set to user's setting result = false ASUS_TP_HighPriorityStatus_ERROR");
                             nResult = TOUCHPAD_HighPriorityStatus.ASUS_TP_HighPriorityStatus_ERROR;
