@@ -24,7 +24,7 @@ namespace WifiControl
 
         static Dictionary<string, List<string>> WifiVenderIDLists = new Dictionary<string, List<string>>();
         static string[] VenderID = { "8086", "14C3", "168C" };
-        static string _netGggg = "{4D36E972-E325-11CE-BFC1-08002BE10318}";
+        static string _netClassGuid = "{4D36E972-E325-11CE-BFC1-08002BE10318}";
         static List<wifiSetting> Product;
         static int ModelID = -1;
         static bool XMLParseFlag = false;
@@ -34,7 +34,7 @@ namespace WifiControl
         {
             // Only an exact first argument of "0" selects low power; no argument or any other
             // value restores normal power.
-            bool nLowpower = args != null && args.Length > 0 && args[0] == "0";
+            bool lowPower = args != null && args.Length > 0 && args[0] == "0";
             string str;
 
             //// check wifi power support or not. if support return TRUE.
@@ -51,7 +51,7 @@ namespace WifiControl
                 return;
             }
 
-            SetLowPower(nLowpower, Product[ModelID]);
+            SetLowPower(lowPower, Product[ModelID]);
         }
 
         /// <summary>
@@ -93,13 +93,8 @@ namespace WifiControl
 
                     foreach (XmlNode thisnode in rootNodeList)
                     {
-                        wifiSetting sit = new wifiSetting();
+                        wifiSetting setting = new wifiSetting();
                         XmlElement rootNodeElem = (XmlElement)thisnode;
-
-                        string thisProjectName = rootNodeElem.GetAttribute("name");
-
-                        /// To get the Attribute Node by name.
-                        XmlAttribute attrList = rootNodeElem.GetAttributeNode("name");
 
                         XmlAttributeCollection productAttrList = rootNodeElem.Attributes;
 
@@ -112,27 +107,27 @@ namespace WifiControl
                                 // substring test.
                                 if (it.Value.Contains("*"))
                                 {
-                                    sit.Project = it.Value.TrimEnd("*".ToCharArray());
+                                    setting.Project = it.Value.TrimEnd("*".ToCharArray());
                                 }
                                 else
                                 {
-                                    sit.Project = it.Value;
+                                    setting.Project = it.Value;
                                 }
                             }
 
                             if (it.Name == "wlanVersion")
                             {
-                                sit.Version = it.Value;
+                                setting.Version = it.Value;
                             }
 
                             if (it.Name == "venderID")
                             {
-                                sit.Vendor = it.Value;
+                                setting.Vendor = it.Value;
                             }
 
                             if (it.Name == "exeName")
                             {
-                                sit.Exefile = it.Value;
+                                setting.Exefile = it.Value;
                             }
                         }
 
@@ -143,13 +138,10 @@ namespace WifiControl
                         if (lowNode == null || normalNode == null)
                             continue;
 
-                        String strLow = lowNode.InnerText;
-                        sit.LowPowerCommand = strLow;
+                        setting.LowPowerCommand = lowNode.InnerText;
+                        setting.NormalPowerCommand = normalNode.InnerText;
 
-                        String strNormal = normalNode.InnerText;
-                        sit.NormalPowerCommand = strNormal;
-
-                        eachProduct.Add(sit);
+                        eachProduct.Add(setting);
                     }
                 }
                 else
@@ -421,7 +413,7 @@ namespace WifiControl
             WifiVenderIDLists.Clear();
 
             // The GUID is the network adapter device class, so only network drivers are returned.
-            string querySql = string.Format("Select * From Win32_PnPSignedDriver WHERE ClassGuid = '{0}'", _netGggg);
+            string querySql = string.Format("Select * From Win32_PnPSignedDriver WHERE ClassGuid = '{0}'", _netClassGuid);
             ManagementObjectSearcher moSearcher = new ManagementObjectSearcher(@"root\cimv2", querySql);
             ManagementObjectCollection moCollection = moSearcher.Get();
 
@@ -505,15 +497,14 @@ namespace WifiControl
         }
         private static bool SetLowPower(bool setLow, wifiSetting Product)
         {
-            if (File.Exists(Path.GetDirectoryName(Assembly.GetEntryAssembly().Location) + "\\" + Product.Exefile) == true)
+            if (File.Exists(Path.GetDirectoryName(Assembly.GetEntryAssembly().Location) + "\\" + Product.Exefile))
             {
-                string strarg = (setLow == true) ? Product.LowPowerCommand : Product.NormalPowerCommand;
-                string argu = string.Format("{0}", strarg);
+                string argu = setLow ? Product.LowPowerCommand : Product.NormalPowerCommand;
 
                 // Only vendor 168C in low power mode goes through the bin file path; every other
                 // case passes the configured argument unchanged.
                 if (Product.Vendor.Equals(VenderID[2])
-                    && setLow != false)
+                    && setLow)
                 {
                     if (CheckFileExist(argu))
                     {
