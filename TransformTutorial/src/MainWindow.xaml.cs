@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Input;
 using ConfigLib;
 using System.ComponentModel;
-using System.Globalization;
 using System.Threading;
 using Microsoft.Win32;
 
@@ -66,7 +65,7 @@ namespace TransformTutorial
         const int _button1Height = 23;
         const int _text1FontSize = 14;
         const int _button2Width = 20;
-        const int _bUtton2Height = 20;
+        const int _button2Height = 20;
         const int _media1Width = 666;
         const int _media1Height = 380;
         const int _button3Width = 141;
@@ -93,13 +92,13 @@ namespace TransformTutorial
         public int Text1Width { get { return (int)(_text1Width * _scale); } }
         public int Text1FontSize { get { return (int)(_text1FontSize * _scale); } }
         public int Button2Width { get { return (int)(_button2Width * _scale); } }
-        public int BUtton2Height { get { return (int)(_bUtton2Height * _scale); } }
+        public int Button2Height { get { return (int)(_button2Height * _scale); } }
         public int Media1Width { get { return (int)(_media1Width * _scale); } }
         public int Media1Height { get { return (int)(_media1Height * _scale); } }
         public int Button3Width { get { return (int)(_button3Width * _scale); } }
         public int Button3Height { get { return (int)(_button3Height * _scale); } }
 
-        public Thickness Bg2Margih { get { return new Thickness(_scale * _bg2Margin.Left, _scale * _bg2Margin.Top, _scale * _bg2Margin.Right, _scale * _bg2Margin.Bottom); } }
+        public Thickness Bg2Margin { get { return new Thickness(_scale * _bg2Margin.Left, _scale * _bg2Margin.Top, _scale * _bg2Margin.Right, _scale * _bg2Margin.Bottom); } }
         public Thickness TitleMargin { get { return new Thickness(_scale * _titleMargin.Left, _scale * _titleMargin.Top, _scale * _titleMargin.Right, _scale * _titleMargin.Bottom); } }
         public Thickness Button1Margin { get { return new Thickness(_scale * _button1Margin.Left, _scale * _button1Margin.Top, _scale * _button1Margin.Right, _scale * _button1Margin.Bottom); } }
         public Thickness TextBoard1Margin { get { return new Thickness(_scale * _textBoard1Margin.Left, _scale * _textBoard1Margin.Top, _scale * _textBoard1Margin.Right, _scale * _textBoard1Margin.Bottom); } }
@@ -251,7 +250,7 @@ namespace TransformTutorial
                         // After resume, playback is not restarted automatically. The replay icon
                         // is shown, and because PressForContinue is set, it continues from the
                         // paused position.
-                        if (iconReplay.Visibility != Visibility.Visible && PressForContinue == true)
+                        if (iconReplay.Visibility != Visibility.Visible && PressForContinue)
                         {
                             iconReplay.Visibility = Visibility.Visible;
                         }
@@ -275,7 +274,7 @@ namespace TransformTutorial
 
         private void CheckEnglish()
         {
-            if (_lId == 1024 || _lId == 1033 || _lId == 3081 || _lId == 4105
+            if (_lId == _defaultId || _lId == 1033 || _lId == 3081 || _lId == 4105
                 || _lId == 1031
                 || _lId == 1036
                 || _lId == 1040
@@ -395,8 +394,7 @@ namespace TransformTutorial
                 // Element 0 is the program path, so the first real argument is a config file path.
                 // An empty result selects the default LoadFromFile overload.
                 string[] cmds = Environment.GetCommandLineArgs();
-                int count = cmds.Length;
-                if (count > 1)
+                if (cmds.Length > 1)
                 {
                     return cmds[1];
                 }
@@ -492,16 +490,15 @@ namespace TransformTutorial
         {
             try
             {
-                CultureInfo myCulture = Thread.CurrentThread.CurrentCulture;
-                _lId = myCulture.LCID;
-                Dictionary<string, string> _mydic = GetStrings(_lId);
+                _lId = Thread.CurrentThread.CurrentCulture.LCID;
+                Dictionary<string, string> strings = GetStrings(_lId);
                 string result;
                 // A missing id leaves the text property null.
-                if (_mydic.TryGetValue("A01", out result))
+                if (strings.TryGetValue("A01", out result))
                 {
                     MyText1 = result;
                 }
-                if (_mydic.TryGetValue("A02", out result))
+                if (strings.TryGetValue("A02", out result))
                 {
                     MyText2 = result;
                 }
