@@ -253,17 +253,17 @@ namespace TransformNotifier
                     dic.TryGetValue(_defaultId, out value);
                 }
 
-                List<string> oridic;
-                dic.TryGetValue(0, out oridic);
+                List<string> idList;
+                dic.TryGetValue(0, out idList);
 
-                // Entries beyond the length of the key-0 list throw on oridic[i]. The inner catch
+                // Entries beyond the length of the key-0 list throw on idList[i]. The inner catch
                 // skips each one and keeps the rest.
                 for (var i = 0; i < value.Count; i++)
                 {
                     try
                     {
                         // A duplicate id throws in Add; only that pair is dropped.
-                        ret.Add(oridic[i], value[i]);
+                        ret.Add(idList[i], value[i]);
 
                     }
                     catch (Exception)
@@ -288,31 +288,29 @@ namespace TransformNotifier
         {
             try
             {
-                var culture = Thread.CurrentThread.CurrentCulture;
-                var lcid = culture.LCID;
+                var lcid = Thread.CurrentThread.CurrentCulture.LCID;
 
-                var string2 = TryGetArg2();
-                if (!string.IsNullOrEmpty(string2))
+                var lcidArg = TryGetArg2();
+                if (!string.IsNullOrEmpty(lcidArg))
                 {
                     int lcidTry;
 
                     // Parsed as hex, so "411" gives 0x411 (1041). HexNumber does not accept a "0x"
                     // prefix, so "0x411" fails to parse and the culture's LCID is kept.
-                    if (Int32.TryParse(string2, NumberStyles.HexNumber, CultureInfo.CurrentCulture, out lcidTry))
+                    if (Int32.TryParse(lcidArg, NumberStyles.HexNumber, CultureInfo.CurrentCulture, out lcidTry))
                     {
                         lcid = lcidTry;
                     }
                 }
 
-                // This local shadows the dic field.
-                var dic = GetStrings(lcid);
+                var strings = GetStrings(lcid);
                 string strTry;
-                if (dic.TryGetValue("A10", out strTry))
+                if (strings.TryGetValue("A10", out strTry))
                 {
                     _strNb = strTry;
                 }
 
-                if (dic.TryGetValue("A11", out strTry))
+                if (strings.TryGetValue("A11", out strTry))
                 {
                     _strTb = strTry;
                 }
@@ -329,21 +327,20 @@ namespace TransformNotifier
         /// </summary>
         string TryGetArg2()
         {
-            string _string = "";
+            string arg = "";
             try
             {
                 var args = Environment.GetCommandLineArgs();
-                var count = args.Length;
-                if (count >2)
+                if (args.Length > 2)
                 {
-                    _string = args[2];
+                    arg = args[2];
                 }
             }
             catch (Exception)
             {
 
             }
-            return _string;
+            return arg;
         }
 
         /// <summary>
@@ -354,8 +351,8 @@ namespace TransformNotifier
         {
             try
             {
-                var obj = new TransformLib.LibToastInstaller();
-                obj.TryCreateShortcut();
+                var toastInstaller = new LibToastInstaller();
+                toastInstaller.TryCreateShortcut();
             }
             catch (Exception)
             {
@@ -368,21 +365,20 @@ namespace TransformNotifier
         /// </summary>
         private string CheckArgs()
         {
-            string _string = "";
+            string arg = "";
             try
             {
                 var args = Environment.GetCommandLineArgs();
-                var count = args.Length;
-                if (count >1)
+                if (args.Length > 1)
                 {
-                    _string = args[1];
+                    arg = args[1];
                 }
             }
             catch (Exception)
             {
 
             }
-            return _string;
+            return arg;
         }
 
         /// <summary>
@@ -393,10 +389,9 @@ namespace TransformNotifier
             //Open Tutorial
             try
             {
-                string appString = "TransformTutorial.exe";
                 // BaseDirectory ends with a path separator, so plain concatenation gives a full
                 // path.
-                appString = AppDomain.CurrentDomain.BaseDirectory + appString;
+                string appString = AppDomain.CurrentDomain.BaseDirectory + "TransformTutorial.exe";
 
                 System.Diagnostics.Process.Start(appString);
             }
@@ -472,7 +467,7 @@ namespace TransformNotifier
 
                 // A file URI into the program folder. The file name contains a space and is used
                 // as is.
-                string path = "file:///" + AppDomain.CurrentDomain.BaseDirectory.ToString() + "image_Plug in_1024x1024_1.png";
+                string path = "file:///" + AppDomain.CurrentDomain.BaseDirectory + "image_Plug in_1024x1024_1.png";
                 XmlNodeList toastImageAttributes = toastXml.GetElementsByTagName("image");
                 ((XmlElement)toastImageAttributes[0]).Attributes.GetNamedItem("src").NodeValue = path;
 
