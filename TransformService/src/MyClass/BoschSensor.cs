@@ -12,21 +12,21 @@ namespace TransformService.MyClass
 
         private static void GetSensor()
         {
-            Sensor[] data = null;
+            Sensor[] sensors = null;
             try
             {
-                // Any failure while listing sensors is ignored and leaves data null, which counts
+                // Any failure while listing sensors is ignored and leaves sensors null, which counts
                 // as no sensor found.
-                data = SensorManager.GetSensorsByCategory(new Guid(sensor_CUSTOM_GUID));
+                sensors = SensorManager.GetSensorsByCategory(new Guid(sensor_CUSTOM_GUID));
             }
             catch
             {
 
             }
 
-            if (data != null)
+            if (sensors != null)
             {
-                foreach (var item in data)
+                foreach (var item in sensors)
                 {
                     // A failing property read on one sensor is caught here, so the remaining
                     // sensors are still checked.
@@ -82,9 +82,9 @@ namespace TransformService.MyClass
                 {
                     SensorDataReport report = _sensor.GetDataReport();
 
-                    IDictionary<PropertyKey, object> m_dataDictionary = report.GetDataFields();
+                    IDictionary<PropertyKey, object> dataFields = report.GetDataFields();
 
-                    foreach (var entry in m_dataDictionary)
+                    foreach (var entry in dataFields)
                     {
                         // Axes come only from fields in the custom data format; pid 7, 8 and 9 map
                         // to X, Y and Z.
@@ -129,13 +129,13 @@ namespace TransformService.MyClass
             return data;
         }
 
-        void GetXYZ(IDictionary<PropertyKey, object> m_dataDictionary)
+        void GetXYZ(IDictionary<PropertyKey, object> dataFields)
         {
             string x = null;
             string y = null;
             string z = null;
 
-            foreach (var entry in m_dataDictionary)
+            foreach (var entry in dataFields)
             {
                 if (entry.Key.fmtid.ToString() == sensor_CUSTOM_GUID_DATA)
                 {
